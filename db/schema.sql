@@ -1,0 +1,24 @@
+CREATE TABLE salemode (
+  SaleModeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  SaleModeName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE otherincometype (
+  IncomeTypeID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  IncomeCode VARCHAR(50) NOT NULL,
+  IncomeName VARCHAR(200) NOT NULL,
+  SaleMode INT NOT NULL,
+  IncomeAmount DECIMAL(18,4),
+  AmountOrPercent TINYINT NOT NULL DEFAULT 0,
+  IsDefaultIncome TINYINT NOT NULL DEFAULT 0,
+  VATType TINYINT NOT NULL DEFAULT 0,
+  Activated TINYINT NOT NULL DEFAULT 1,
+  Deleted TINYINT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE property (
+  CurrencyFormat VARCHAR(50) NOT NULL
+);
+
+INSERT INTO property (CurrencyFormat) VALUES ('#,##0.00');
+INSERT INTO salemode (SaleModeName) VALUES ('Dine In'), ('Take Away');
