@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="settingotherincome.aspx.cs" Inherits="Preferences_settingOtherIncome" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="settingOtherIncome.aspx.cs" Inherits="Preferences_settingOtherIncome" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>Other Income</title></head>
