@@ -26,7 +26,7 @@ public partial class Preferences_settingOtherIncome : System.Web.UI.Page
     {
         if (Session["LangID"] == null)
         {
-            Session["LangID"] = (int)2;
+            Session["LangID"] = 2;
         }
 
         try
@@ -42,7 +42,7 @@ public partial class Preferences_settingOtherIncome : System.Web.UI.Page
             {
                 if (Request.QueryString.Get("del") != null)
                 {
-                    id = Request.QueryString.Get("del").ToString();
+                    id = Request.QueryString.Get("del");
                     deleteOtherIncomeData(id);
                 }
 
@@ -190,11 +190,11 @@ public partial class Preferences_settingOtherIncome : System.Web.UI.Page
                     if (rs.Rows[r]["VATType"].ToString() == "0")
                     {
                         vattype = "No VAT";
-                    }else if ((rs.Rows[r]["VATType"].ToString() == "1"))
+                    }else if (rs.Rows[r]["VATType"].ToString() == "1")
                     {
                         vattype = "Include VAT";
                     }
-                    else if ((rs.Rows[r]["VATType"].ToString() == "2"))
+                    else if (rs.Rows[r]["VATType"].ToString() == "2")
                     {
                         vattype = "Exclude VAT";
                     }
