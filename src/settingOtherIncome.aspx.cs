@@ -123,7 +123,7 @@ public partial class Preferences_settingOtherIncome : System.Web.UI.Page
         string vattype = "";
         string activated = "";
 
-        decimal discount = 0;
+        decimal incomeAmount = 0;
 
         DataTable rsProperty = property.getProperty(db, conn);
 
@@ -163,11 +163,11 @@ public partial class Preferences_settingOtherIncome : System.Web.UI.Page
                     #region Convert Data
                     if (rs.Rows[r]["IncomeAmount"].ToString() != "")
                     {
-                        discount = Convert.ToDecimal(rs.Rows[r]["IncomeAmount"]);
+                        incomeAmount = Convert.ToDecimal(rs.Rows[r]["IncomeAmount"]);
                     }
                     else
                     {
-                        discount = 0;
+                        incomeAmount = 0;
                     }
 
                     if (rs.Rows[r]["AmountOrPercent"].ToString() == "0")
@@ -214,7 +214,7 @@ public partial class Preferences_settingOtherIncome : System.Web.UI.Page
                     txt += "<td align='left'>" + HttpUtility.HtmlEncode(rs.Rows[r]["IncomeCode"].ToString()) + "</td>";
                     txt += "<td align='left'>" + HttpUtility.HtmlEncode(rs.Rows[r]["IncomeName"].ToString()) + "</td>";
                     txt += "<td align='left'>" + HttpUtility.HtmlEncode(rs.Rows[r]["SaleModeName"].ToString()) + "</td>";
-                    txt += "<td align='right'>" + discount.ToString(rsProperty.Rows[0]["CurrencyFormat"].ToString()) + "</td>";
+                    txt += "<td align='right'>" + incomeAmount.ToString(rsProperty.Rows[0]["CurrencyFormat"].ToString()) + "</td>";
                     txt += "<td align='center'>" + type + "</td>";
                     txt += "<td align='center'>" + isdefault + "</td>";
                     txt += "<td align='center'>" + vattype + "</td>";
